@@ -318,6 +318,72 @@ namespace Pauker
 			return success;
 		}
 		/// <summary>
+		/// Reads the lines in exactly the order saveToFile writes them. The encoding is taken from
+		/// the byte order mark, else UTF-8. Returns false after a message when the file is no box,
+		/// comes from a newer version, or cannot be read.
+		/// </summary>
+		public bool loadFromFile(String File, String Version, ref long DefaultReachIntervall, ref long ProgressInShuffle)
+		{
+			try {
+				using (StreamReader streamR = new StreamReader(File, Encoding.UTF8, true)) {
+					if (streamR.ReadLine() != "@@VERSION@@") {
+						MessageBox.Show("Die Datei " + File + "\nist keine Lernkartei.");
+						return false;
+					}
+					String fileVersion = streamR.ReadLine();
+					if (VersionControl.CompareVersion(fileVersion, Version) > 0) {
+						MessageBox.Show("Die Datei " + File + "\nstammt von der neueren Version " + fileVersion + ".\n\nBitte aktualisieren sie das Programm.");
+						return false;
+					}
+					createEmptyObject();
+					DefaultReachIntervall = long.Parse(streamR.ReadLine());
+					for (int k = 0; k < 100; k++)
+						LevelTestDelay[k] = double.Parse(streamR.ReadLine(), doubleFormat.Info);
+					ProgressInShuffle = long.Parse(streamR.ReadLine());
+					nEval = int.Parse(streamR.ReadLine());
+					nCards = int.Parse(streamR.ReadLine());
+					actLevel = int.Parse(streamR.ReadLine());
+					// maxLevel is set again by insertIndexedPair from the levels of the cards.
+					int.Parse(streamR.ReadLine());
+					myBestLevel = int.Parse(streamR.ReadLine());
+					nQuestions = int.Parse(streamR.ReadLine());
+
+					for (int m = 0; m < 100; m++)
+						LevelIsExclusive[m] = int.Parse(streamR.ReadLine());
+					Card = new card[nCards];
+					for (int m = 0; m < nCards; m++) {
+						int id = int.Parse(streamR.ReadLine());
+						String f = streamR.ReadLine();
+						String b = streamR.ReadLine();
+						int bonus = int.Parse(streamR.ReadLine());
+						int malus = int.Parse(streamR.ReadLine());
+						int l = int.Parse(streamR.ReadLine());
+						int lastAnswer = int.Parse(streamR.ReadLine());
+						int r = int.Parse(streamR.ReadLine());
+						int ex = int.Parse(streamR.ReadLine());
+						insertIndexedPair(id, f, b, l, LevelTestDelay[l], r, ex);
+						Card[id].bonus = bonus;
+						Card[id].malus = malus;
+						Card[id].lastAnswer = lastAnswer;
+					}
+
+					nvCard = int.Parse(streamR.ReadLine());
+					vCard = new List<card>(LearningConstants.LIST_CHUNK);
+					for (int m = 0; m < nvCard; m++) {
+						vCard.Add(Card[int.Parse(streamR.ReadLine())]);
+					}
+					Eval = new int[nEval];
+					for (int m = 0; m < nEval; m++) {
+						Eval[m] = int.Parse(streamR.ReadLine());
+					}
+				}
+			} catch (Exception e) {
+				MessageBox.Show("Die Datei " + File + "\nkonnte nicht gelesen werden.\n\nFehler:\n" + e.Message);
+				return false;
+			}
+			return true;
+		}
+		/// <summary>
 		/// Promotion needs the current level to be the best level reached and below the highest,
 		/// and every working card answered at least twice with no open malus.
 		/// </summary>
