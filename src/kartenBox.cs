@@ -252,60 +252,61 @@ namespace Pauker
 		}
 		/// <summary>
 		/// The order of lines must match the reader exactly. The file is written as UTF-16, and 100
-		/// matches MAX_LEVEL. A read-only error returns false; any other error shows a message and
-		/// ends the application.
+		/// matches MAX_LEVEL. A read-only error returns false; any other error shows a message, ends
+		/// the application and returns false.
 		/// </summary>
 		public bool saveToFile(String File, String Version, long DefaultReachIntervall, long ProgressInShuffle)
 		{
 			bool success = true;
 			try {
-				FileStream dstStream = new FileStream(File, System.IO.FileMode.Create, FileAccess.Write);
-				if (!dstStream.CanWrite) {
-					MessageBox.Show("Die Datei " + File + "\n\r ist schreibgeschützt!\n\nBitte wählen sie eine andere Datei zum Schreiben aus.");
-					return false;
+				using (FileStream dstStream = new FileStream(File, System.IO.FileMode.Create, FileAccess.Write)) {
+					if (!dstStream.CanWrite) {
+						MessageBox.Show("Die Datei " + File + "\n\r ist schreibgeschützt!\n\nBitte wählen sie eine andere Datei zum Schreiben aus.");
+						return false;
+					}
+
+					StreamWriter streamW = new StreamWriter(dstStream, Encoding.Unicode);
+
+					streamW.WriteLine("@@VERSION@@");
+					streamW.WriteLine(Version);
+
+					/// Optionen vorher setzen/lesen!
+					streamW.WriteLine(((long)DefaultReachIntervall).ToString());
+					for (int k = 0; k < 100; k++)
+						streamW.WriteLine(((double)LevelTestDelay[k]).ToString(doubleFormat.Info));
+					streamW.WriteLine(((long)ProgressInShuffle).ToString());
+					streamW.WriteLine(((int)nEval).ToString());
+					streamW.WriteLine(((int)nCards).ToString());
+					streamW.WriteLine(((int)actLevel).ToString());
+					streamW.WriteLine(((int)maxLevel).ToString());
+					streamW.WriteLine(((int)myBestLevel).ToString());
+					streamW.WriteLine(((int)nQuestions).ToString());
+
+					for (int m = 0; m < 100; m++)
+						streamW.WriteLine(((int)LevelIsExclusive[m]).ToString());
+					for (int m = 0; m < nCards; m++) {
+						streamW.WriteLine(Card[m].Nr);
+						streamW.WriteLine(Card[m].frontSide);
+						streamW.WriteLine(Card[m].backSide);
+						streamW.WriteLine(((int)Card[m].bonus).ToString());
+						streamW.WriteLine(((int)Card[m].malus).ToString());
+						streamW.WriteLine(((int)Card[m].level).ToString());
+						streamW.WriteLine(((int)Card[m].lastAnswer).ToString());
+						streamW.WriteLine(((int)Card[m].reach).ToString());
+						streamW.WriteLine(((int)Card[m].exclusive).ToString());
+					}
+
+					// The order of the working set is saved as card numbers, so it can be rebuilt from
+					// Card.
+					streamW.WriteLine(nvCard.ToString());
+					for (int m = 0; m < nvCard; m++) {
+						streamW.WriteLine(vCard[m].Nr.ToString());
+					}
+					for (int m = 0; m < nEval; m++) {
+						streamW.WriteLine(Eval[m].ToString());
+					}
+					streamW.Close();
 				}
-
-				StreamWriter streamW = new StreamWriter(dstStream, Encoding.Unicode);
-
-				streamW.WriteLine("@@VERSION@@");
-				streamW.WriteLine(Version);
-
-				/// Optionen vorher setzen/lesen!
-				streamW.WriteLine(((long)DefaultReachIntervall).ToString());
-				for (int k = 0; k < 100; k++)
-					streamW.WriteLine(((double)LevelTestDelay[k]).ToString(doubleFormat.Info));
-				streamW.WriteLine(((long)ProgressInShuffle).ToString());
-				streamW.WriteLine(((int)nEval).ToString());
-				streamW.WriteLine(((int)nCards).ToString());
-				streamW.WriteLine(((int)actLevel).ToString());
-				streamW.WriteLine(((int)maxLevel).ToString());
-				streamW.WriteLine(((int)myBestLevel).ToString());
-				streamW.WriteLine(((int)nQuestions).ToString());
-
-				for (int m = 0; m < 100; m++)
-					streamW.WriteLine(((int)LevelIsExclusive[m]).ToString());
-				for (int m = 0; m < nCards; m++) {
-					streamW.WriteLine(Card[m].Nr);
-					streamW.WriteLine(Card[m].frontSide);
-					streamW.WriteLine(Card[m].backSide);
-					streamW.WriteLine(((int)Card[m].bonus).ToString());
-					streamW.WriteLine(((int)Card[m].malus).ToString());
-					streamW.WriteLine(((int)Card[m].level).ToString());
-					streamW.WriteLine(((int)Card[m].lastAnswer).ToString());
-					streamW.WriteLine(((int)Card[m].reach).ToString());
-					streamW.WriteLine(((int)Card[m].exclusive).ToString());
-				}
-
-				// The order of the working set is saved as card numbers, so it can be rebuilt from
-				// Card.
-				streamW.WriteLine(nvCard.ToString());
-				for (int m = 0; m < nvCard; m++) {
-					streamW.WriteLine(vCard[m].Nr.ToString());
-				}
-				for (int m = 0; m < nEval; m++) {
-					streamW.WriteLine(Eval[m].ToString());
-				}
-				streamW.Close();
 			} catch (UnauthorizedAccessException e) {
 				String txt = "Die Datei " + File + "\nist schreibgeschützt,\nbitte wählen sie eine andere Datei zum Schreiben aus!\n\nFehler:\n";
 				txt += e.ToString();
@@ -314,6 +315,7 @@ namespace Pauker
 			} catch (Exception e) {
 				System.Windows.Forms.MessageBox.Show(e.ToString());
 				System.Windows.Forms.Application.Exit();
+				success = false;
 			}
 			return success;
 		}
