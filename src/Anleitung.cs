@@ -28,10 +28,9 @@ namespace Pauker
 		}
 		void DisposeComponents()
 		{
-			System.ComponentModel.Container container = components;
-			if (container != null)
+			if (components != null)
 			{
-				((System.IDisposable)(container)).Dispose();
+				components.Dispose();
 			}
 		}
 

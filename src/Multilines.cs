@@ -34,8 +34,7 @@ namespace Pauker
 		/// </summary>
 		public static String Convert(String A)
 		{
-			String B = A.Replace("\\N", "\r\n");
-			return B.Replace("\\n", "\r\n");
+			return A.Replace("\\N", "\r\n").Replace("\\n", "\r\n");
 		}
 	}
 }

@@ -78,8 +78,7 @@ namespace Pauker
 			int maxlen = (len1 < len2 ) ? len1 : len2;
 			for (int n = 0; n < maxlen; n++) {
 				if (v1[n] != v2[n]) {
-					int th = (v1[n] < v2[n]) ? -1 : 1;
-					return th;
+					return (v1[n] < v2[n]) ? -1 : 1;
 				}
 			}
 			if (len1 == len2)

@@ -85,7 +85,7 @@ namespace Pauker
 				Eval[1] = 0;
 				return;
 			}
-			int j = ((int)(Math.Log((double)n) / Math.Log((double)2))) - 1;
+			int j = ((int)(Math.Log(n) / Math.Log(2))) - 1;
 			nEval = j;
 			Eval = new int[j];
 			for (int k = 0, i = -1; k < nEval; k++, i--) {
@@ -202,7 +202,7 @@ namespace Pauker
 						offset = 40;
 						break;
 					}
-					vCard[0].malus = (0 - offset);
+					vCard[0].malus = -offset;
 				}
 				incLastAnswer(vCard[0]);
 			}
@@ -210,14 +210,13 @@ namespace Pauker
 			// Example with nEval=3: malus 1 gives u=2 and Eval[1]=4; a malus of 3 or more stays at
 			// u=3 and gives Eval[2]=2.
 			int u = vCard[0].malus;
-			int g = nEval;
-			if (u > g) {
-				u = g;
+			if (u > nEval) {
+				u = nEval;
 			}
 			if (u <= 0) {
 				offset = nvCard - 1;
 			} else {
-				if (u < g) {
+				if (u < nEval) {
 					u++;
 				}
 				offset = Eval[u - 1];
@@ -271,29 +270,29 @@ namespace Pauker
 					streamW.WriteLine(Version);
 
 					/// Optionen vorher setzen/lesen!
-					streamW.WriteLine(((long)DefaultReachIntervall).ToString());
+					streamW.WriteLine(DefaultReachIntervall.ToString());
 					for (int k = 0; k < 100; k++)
-						streamW.WriteLine(((double)LevelTestDelay[k]).ToString(doubleFormat.Info));
-					streamW.WriteLine(((long)ProgressInShuffle).ToString());
-					streamW.WriteLine(((int)nEval).ToString());
-					streamW.WriteLine(((int)nCards).ToString());
-					streamW.WriteLine(((int)actLevel).ToString());
-					streamW.WriteLine(((int)maxLevel).ToString());
-					streamW.WriteLine(((int)myBestLevel).ToString());
-					streamW.WriteLine(((int)nQuestions).ToString());
+						streamW.WriteLine(LevelTestDelay[k].ToString(doubleFormat.Info));
+					streamW.WriteLine(ProgressInShuffle.ToString());
+					streamW.WriteLine(nEval.ToString());
+					streamW.WriteLine(nCards.ToString());
+					streamW.WriteLine(actLevel.ToString());
+					streamW.WriteLine(maxLevel.ToString());
+					streamW.WriteLine(myBestLevel.ToString());
+					streamW.WriteLine(nQuestions.ToString());
 
 					for (int m = 0; m < 100; m++)
-						streamW.WriteLine(((int)LevelIsExclusive[m]).ToString());
+						streamW.WriteLine(LevelIsExclusive[m].ToString());
 					for (int m = 0; m < nCards; m++) {
 						streamW.WriteLine(Card[m].Nr);
 						streamW.WriteLine(Card[m].frontSide);
 						streamW.WriteLine(Card[m].backSide);
-						streamW.WriteLine(((int)Card[m].bonus).ToString());
-						streamW.WriteLine(((int)Card[m].malus).ToString());
-						streamW.WriteLine(((int)Card[m].level).ToString());
-						streamW.WriteLine(((int)Card[m].lastAnswer).ToString());
-						streamW.WriteLine(((int)Card[m].reach).ToString());
-						streamW.WriteLine(((int)Card[m].exclusive).ToString());
+						streamW.WriteLine(Card[m].bonus.ToString());
+						streamW.WriteLine(Card[m].malus.ToString());
+						streamW.WriteLine(Card[m].level.ToString());
+						streamW.WriteLine(Card[m].lastAnswer.ToString());
+						streamW.WriteLine(Card[m].reach.ToString());
+						streamW.WriteLine(Card[m].exclusive.ToString());
 					}
 
 					// The order of the working set is saved as card numbers, so it can be rebuilt from
@@ -433,8 +432,7 @@ namespace Pauker
 					rndIndex[k] = rnd.Next(full);
 					duplicate = false;
 					for (int k2 = 0; k2 < k; k2++) {
-						int current = rndIndex[k];
-						if (current == rndIndex[k2]) {
+						if (rndIndex[k] == rndIndex[k2]) {
 							duplicate = true;
 							break;
 						}
@@ -491,13 +489,12 @@ namespace Pauker
 			vCard = new List<card>(LearningConstants.LIST_CHUNK);
 			for (int k = 0; k < nCards; k++) {
 				card p = Card[k];
-				int lv = actLevel;
 				// A card belongs to the level when level <= actLevel <= reach. On an exclusive
 				// level only the cards marked for it are taken; otherwise only non-exclusive cards
 				// (-1) are taken.
-				if ((p.level <= lv) && (p.reach >= lv)) {
-					int xu = LevelIsExclusive[lv];
-					if ((xu == 0) || (p.exclusive == lv)) {
+				if ((p.level <= actLevel) && (p.reach >= actLevel)) {
+					int xu = LevelIsExclusive[actLevel];
+					if ((xu == 0) || (p.exclusive == actLevel)) {
 						if ((xu != 0) || (p.exclusive == -1)) {
 							// diese Karte paßt
 							vCard.Add(p);
@@ -505,9 +502,8 @@ namespace Pauker
 					}
 				}
 			}
-			int nummer = vCard.Count;
-			nvCard = nummer;
-			calculateEval(nummer);
+			nvCard = vCard.Count;
+			calculateEval(nvCard);
 		}
 		public void set_nQuestions(int wert)
 		{
@@ -626,10 +622,8 @@ namespace Pauker
 			int nTestlines = nQuestions;
 			Question2[] testLines;
 
-			int n = nTestlines;
 			if (nvCard < nTestlines)
-				n = nvCard;
-			nTestlines = n;
+				nTestlines = nvCard;
 			testLines = new Question2[nTestlines];
 
 			int nAnswers = LearningConstants.N_ANSWERS;
@@ -697,17 +691,15 @@ namespace Pauker
 		/// </summary>
 		void decLastAnswer(card card)
 		{
-			int x = card.lastAnswer - 1;
-			card.lastAnswer = x;
-			if (x < 0) {
+			card.lastAnswer--;
+			if (card.lastAnswer < 0) {
 				card.lastAnswer = 0;
 			}
 		}
 		void incLastAnswer(card card)
 		{
-			int x = card.lastAnswer + 1;
-			card.lastAnswer = x;
-			if (x > 2) {
+			card.lastAnswer++;
+			if (card.lastAnswer > 2) {
 				card.lastAnswer = 2;
 			}
 		}
