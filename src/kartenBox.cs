@@ -250,9 +250,9 @@ namespace Pauker
 			return r;
 		}
 		/// <summary>
-		/// The order of lines must match the reader exactly. The file is written as UTF-16, and 100
-		/// matches MAX_LEVEL. A read-only error returns false; any other error shows a message, ends
-		/// the application and returns false.
+		/// The order of lines must match the reader exactly. The file is written as UTF-16. A
+		/// read-only error returns false; any other error shows a message, ends the application and
+		/// returns false.
 		/// </summary>
 		public bool saveToFile(String File, String Version, long DefaultReachIntervall, long ProgressInShuffle)
 		{
@@ -271,7 +271,7 @@ namespace Pauker
 
 					/// Optionen vorher setzen/lesen!
 					streamW.WriteLine(DefaultReachIntervall.ToString());
-					for (int k = 0; k < 100; k++)
+					for (int k = 0; k < LearningConstants.MAX_LEVEL; k++)
 						streamW.WriteLine(LevelTestDelay[k].ToString(doubleFormat.Info));
 					streamW.WriteLine(ProgressInShuffle.ToString());
 					streamW.WriteLine(nEval.ToString());
@@ -281,7 +281,7 @@ namespace Pauker
 					streamW.WriteLine(myBestLevel.ToString());
 					streamW.WriteLine(nQuestions.ToString());
 
-					for (int m = 0; m < 100; m++)
+					for (int m = 0; m < LearningConstants.MAX_LEVEL; m++)
 						streamW.WriteLine(LevelIsExclusive[m].ToString());
 					for (int m = 0; m < nCards; m++) {
 						streamW.WriteLine(Card[m].Nr);
@@ -338,7 +338,7 @@ namespace Pauker
 					}
 					createEmptyObject();
 					DefaultReachIntervall = long.Parse(streamR.ReadLine());
-					for (int k = 0; k < 100; k++)
+					for (int k = 0; k < LearningConstants.MAX_LEVEL; k++)
 						LevelTestDelay[k] = double.Parse(streamR.ReadLine(), doubleFormat.Info);
 					ProgressInShuffle = long.Parse(streamR.ReadLine());
 					nEval = int.Parse(streamR.ReadLine());
@@ -349,7 +349,7 @@ namespace Pauker
 					myBestLevel = int.Parse(streamR.ReadLine());
 					nQuestions = int.Parse(streamR.ReadLine());
 
-					for (int m = 0; m < 100; m++)
+					for (int m = 0; m < LearningConstants.MAX_LEVEL; m++)
 						LevelIsExclusive[m] = int.Parse(streamR.ReadLine());
 					Card = new card[nCards];
 					for (int m = 0; m < nCards; m++) {
