@@ -19,22 +19,22 @@ namespace Pauker
 		}
 
 		/// <summary>
-		/// Plain Replace. A null A throws.
+		/// Plain Replace. A null text throws.
 		/// </summary>
-		public static String Convert(String A, String what, String how)
+		public static String Convert(String text, String what, String how)
 		{
-			return A.Replace(what, how);
+			return text.Replace(what, how);
 		}
-		public static String Convert(String A, String what)
+		public static String Convert(String text, String what)
 		{
-			return Convert(A, what, "\r\n");
+			return Convert(text, what, "\r\n");
 		}
 		/// <summary>
 		/// Turns both literal \N and \n escapes into Windows line breaks.
 		/// </summary>
-		public static String Convert(String A)
+		public static String Convert(String text)
 		{
-			return A.Replace("\\N", "\r\n").Replace("\\n", "\r\n");
+			return text.Replace("\\N", "\r\n").Replace("\\n", "\r\n");
 		}
 	}
 }

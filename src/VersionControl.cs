@@ -40,15 +40,15 @@ namespace Pauker
 
 			}
 
-			String[] fourb = digits.Split('.');
-			int[] vint = new int[fourb.Length];
-			for (int i = 0; i < fourb.Length; i++) {
-				if (fourb[i] == "")
-					vint[i] = 0;
+			String[] parts = digits.Split('.');
+			int[] numbers = new int[parts.Length];
+			for (int i = 0; i < parts.Length; i++) {
+				if (parts[i] == "")
+					numbers[i] = 0;
 				else
-					vint[i] = System.Convert.ToInt32(fourb[i]);
+					numbers[i] = System.Convert.ToInt32(parts[i]);
 			}
-			return vint;
+			return numbers;
 		}
 
 		public static int CompareVersion(String v1, String v2)
@@ -87,12 +87,12 @@ namespace Pauker
 				for (int n = maxlen; n < len1; n++)
 					if (v1[n] != 0)
 						return 1;
-				return 0; // Rest der Versionsnummer ist with 0!
+				return 0; // Rest der Versionsnummer ist mit 0!
 			} else {
 				for (int n = maxlen; n < len2; n++)
 					if (v2[n] != 0)
 						return -1;
-				return 0; // Rest der Versionsnummer ist with 0!
+				return 0; // Rest der Versionsnummer ist mit 0!
 			}
 		}
 	}

@@ -403,13 +403,13 @@ namespace Pauker
 			return true;
 		}
 		/// <summary>
-		/// e is a percentage chance per card, rounded, e.g. 37.6 gives 38.
+		/// percent is the chance per card, rounded, e.g. 37.6 gives 38.
 		/// </summary>
-		public void delayPromotion(double e)
+		public void delayPromotion(double percent)
 		{
-			int ee = (int)(0.5 + e); //round
+			int roundedPercent = (int)(0.5 + percent); //round
 			for (int y = 0; y < nvCard; y++) {
-				if (rnd.Next(100) < ee) {
+				if (rnd.Next(100) < roundedPercent) {
 					decLastAnswer(vCard[y]);
 					if (vCard[y].malus < 0) {
 						vCard[y].malus = 0;
@@ -493,9 +493,9 @@ namespace Pauker
 				// level only the cards marked for it are taken; otherwise only non-exclusive cards
 				// (-1) are taken.
 				if ((p.level <= actLevel) && (p.reach >= actLevel)) {
-					int xu = LevelIsExclusive[actLevel];
-					if ((xu == 0) || (p.exclusive == actLevel)) {
-						if ((xu != 0) || (p.exclusive == -1)) {
+					int levelExclusive = LevelIsExclusive[actLevel];
+					if ((levelExclusive == 0) || (p.exclusive == actLevel)) {
+						if ((levelExclusive != 0) || (p.exclusive == -1)) {
 							// diese Karte paßt
 							vCard.Add(p);
 						}
