@@ -73,21 +73,21 @@ namespace Pauker
 		/// </summary>
 		protected override void Dispose(bool disposing)
 		{
-if (disposing)			
-{
-try
-{
-DisposeComponents();
-}
-finally
-{
-base.Dispose(true);
-}
-}			
-else
-{
-base.Dispose(false);
-}			
+			if (disposing)
+			{
+				try
+				{
+					DisposeComponents();
+				}
+				finally
+				{
+					base.Dispose(true);
+				}
+			}
+			else
+			{
+				base.Dispose(false);
+			}
 		}
 	}
 }
